@@ -68,16 +68,22 @@ static uint32_t server_release(Server *s)
 
 static HRESULT not_implemented() { return E_NOTIMPL; }
 
-static HRESULT container_query_interface(void *self, const GUID *iid, void **out)
+/* Each of the two interfaces answers IUnknown and its own IID with itself. */
+static HRESULT query_interface(void *self, Server *s, const GUID *own, const GUID *iid, void **out)
 {
 	if (!out) return E_POINTER;
-	if (memcmp(iid, &IID_IUnknown, sizeof(GUID)) && memcmp(iid, &IID_IConnectionPointContainer, sizeof(GUID))) {
+	if (memcmp(iid, &IID_IUnknown, sizeof(GUID)) && memcmp(iid, own, sizeof(GUID))) {
 		*out = NULL;
 		return E_NOINTERFACE;
 	}
 	*out = self;
-	server_add_ref(FROM_CONTAINER(self));
+	server_add_ref(s);
 	return S_OK;
+}
+
+static HRESULT container_query_interface(void *self, const GUID *iid, void **out)
+{
+	return query_interface(self, FROM_CONTAINER(self), &IID_IConnectionPointContainer, iid, out);
 }
 static uint32_t container_add_ref(void *self) { return server_add_ref(FROM_CONTAINER(self)); }
 static uint32_t container_release(void *self) { return server_release(FROM_CONTAINER(self)); }
@@ -101,14 +107,7 @@ static const void *container_vtbl[] = {
 
 static HRESULT point_query_interface(void *self, const GUID *iid, void **out)
 {
-	if (!out) return E_POINTER;
-	if (memcmp(iid, &IID_IUnknown, sizeof(GUID)) && memcmp(iid, &IID_IConnectionPoint, sizeof(GUID))) {
-		*out = NULL;
-		return E_NOINTERFACE;
-	}
-	*out = self;
-	server_add_ref(FROM_POINT(self));
-	return S_OK;
+	return query_interface(self, FROM_POINT(self), &IID_IConnectionPoint, iid, out);
 }
 static uint32_t point_add_ref(void *self) { return server_add_ref(FROM_POINT(self)); }
 static uint32_t point_release(void *self) { return server_release(FROM_POINT(self)); }
