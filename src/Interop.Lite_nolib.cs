@@ -106,7 +106,7 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the Add method defined by the .NET event.
-		public void add_OnConnectionChanged(OF.ITorlafenDirectEvents_OnConnectionChangedEventHandler a)
+		public void add_OnConnectionChanged(OF.ITorlafenDirectEvents_OnConnectionChangedEventHandler handler)
 		{
 			// Every add and remove locks this provider, so Init runs only once per setup and the
 			// list is never changed by two threads at the same time.
@@ -134,7 +134,7 @@ namespace FenvaLor
 				helper.m_dwCookie = cookie;
 				
 				//Save a reference to the delegate.
-				helper.m_OnConnectionChangedDelegate = a;
+				helper.m_OnConnectionChangedDelegate = handler;
 				
 				//Add the SinkHelper object to the list.
 				m_aEventSinkHelpers.Add(helper);
@@ -146,7 +146,7 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the Remove method defined by the .NET event.
-		public void remove_OnConnectionChanged(OF.ITorlafenDirectEvents_OnConnectionChangedEventHandler a)
+		public void remove_OnConnectionChanged(OF.ITorlafenDirectEvents_OnConnectionChangedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -170,7 +170,7 @@ namespace FenvaLor
 							// the same handler was added twice, each call removes only the first
 							// matching helper and unadvises just that one sink.
 							if (((helper.m_OnConnectionChangedDelegate != null) 
-										&& helper.m_OnConnectionChangedDelegate.Equals(a)))
+										&& helper.m_OnConnectionChangedDelegate.Equals(handler)))
 							{
 								//Remove the SinkHelper from the array.
 								m_aEventSinkHelpers.RemoveAt(index);
@@ -204,7 +204,7 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the Add method defined by the .NET event.
-		public void add_OnTableChanged(OF.ITorlafenDirectEvents_OnTableChangedEventHandler a)
+		public void add_OnTableChanged(OF.ITorlafenDirectEvents_OnTableChangedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -227,7 +227,7 @@ namespace FenvaLor
 				helper.m_dwCookie = cookie;
 				
 				//Save a reference to the delegate.
-				helper.m_OnTableChangedDelegate = a;
+				helper.m_OnTableChangedDelegate = handler;
 				
 				//Add the SinkHelper object to the list.
 				m_aEventSinkHelpers.Add(helper);
@@ -239,7 +239,7 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the Remove method defined by the .NET event.
-		public void remove_OnTableChanged(OF.ITorlafenDirectEvents_OnTableChangedEventHandler a)
+		public void remove_OnTableChanged(OF.ITorlafenDirectEvents_OnTableChangedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -259,7 +259,7 @@ namespace FenvaLor
 							// Only helpers created by add_OnTableChanged have this delegate set,
 							// so sinks for the other events never match here.
 							if (((helper.m_OnTableChangedDelegate != null) 
-										&& helper.m_OnTableChangedDelegate.Equals(a)))
+										&& helper.m_OnTableChangedDelegate.Equals(handler)))
 							{
 								//Remove the SinkHelper from the array.
 								m_aEventSinkHelpers.RemoveAt(index);
@@ -290,7 +290,7 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the Add method defined by the .NET event.
-		public void add_OrderConfirmed(OF.ITorlafenDirectEvents_OrderConfirmedEventHandler a)
+		public void add_OrderConfirmed(OF.ITorlafenDirectEvents_OrderConfirmedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -311,7 +311,7 @@ namespace FenvaLor
 				helper.m_dwCookie = cookie;
 				
 				//Save a reference to the delegate.
-				helper.m_OrderConfirmedDelegate = a;
+				helper.m_OrderConfirmedDelegate = handler;
 				
 				//Add the SinkHelper object to the list.
 				m_aEventSinkHelpers.Add(helper);
@@ -323,7 +323,7 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the Remove method defined by the .NET event.
-		public void remove_OrderConfirmed(OF.ITorlafenDirectEvents_OrderConfirmedEventHandler a)
+		public void remove_OrderConfirmed(OF.ITorlafenDirectEvents_OrderConfirmedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -343,7 +343,7 @@ namespace FenvaLor
 							// Only helpers created by add_OrderConfirmed have this delegate set,
 							// so sinks for the other events never match here.
 							if (((helper.m_OrderConfirmedDelegate != null) 
-										&& helper.m_OrderConfirmedDelegate.Equals(a)))
+										&& helper.m_OrderConfirmedDelegate.Equals(handler)))
 							{
 								//Remove the SinkHelper from the array.
 								m_aEventSinkHelpers.RemoveAt(index);
@@ -374,11 +374,11 @@ namespace FenvaLor
 		}
 		
 		//Implementation of the object construct
-		public ITorlafenDirectEvents_EventProvider(object a)
+		public ITorlafenDirectEvents_EventProvider(object source)
 		{
 			
 			//Cast to get the connection point container (which uses IConnection point containers under the managed covers).
-			m_ConnectionPointContainer = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(a));
+			m_ConnectionPointContainer = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(source));
 		}
 		
 		//Implementation of the object dispose
