@@ -89,17 +89,13 @@ namespace FenvaLor
 		private void Init()
 		{
 			
-			//Declarations
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionpoint_tmp = null;
-			
 			//The event interface Guid is used to locate the specific connection point that the events are implemented on.
 			System.Guid theGuid = new System.Guid(new byte[] {137, 210, 227, 227, 117, 102, 155, 76, 139, 44, 52, 222, 196, 107, 5, 174});
 			
 			//Get the connection point that implements the event interface from the connection point container.
-			m_ConnectionPointContainer.FindConnectionPoint(ref theGuid, out connectionpoint_tmp);
 			// A non-null m_ConnectionPoint marks Init as done; the add methods rely on this to
 			// skip it.
-			m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(connectionpoint_tmp));
+			m_ConnectionPointContainer.FindConnectionPoint(ref theGuid, out m_ConnectionPoint);
 			
 			//Create a new arraylist to hold the IEventsSink objects (Ok, since CPs are STA objects)
 			m_aEventSinkHelpers = new System.Collections.ArrayList();
