@@ -90,7 +90,7 @@ namespace FenvaLor
 		{
 			
 			//The event interface Guid is used to locate the specific connection point that the events are implemented on.
-			System.Guid theGuid = new System.Guid(new byte[] {137, 210, 227, 227, 117, 102, 155, 76, 139, 44, 52, 222, 196, 107, 5, 174});
+			System.Guid theGuid = typeof(OF.ITorlafenDirectEvents).GUID;
 			
 			//Get the connection point that implements the event interface from the connection point container.
 			// A non-null m_ConnectionPoint marks Init as done; the add methods rely on this to
