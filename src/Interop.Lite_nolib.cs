@@ -122,12 +122,10 @@ namespace FenvaLor
 				ITorlafenDirectEvents_SinkHelper helper = new ITorlafenDirectEvents_SinkHelper();
 				
 				//Advise the connection point with the sink helper object.
-				int cookie = 0;
 				// Advise runs before the helper is listed; if it throws, nothing was added to the
 				// list. Events that arrive before the delegate is stored below find it null and
 				// are skipped.
-				m_ConnectionPoint.Advise(helper, out cookie);
-				helper.m_dwCookie = cookie;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
 				
 				//Save a reference to the delegate.
 				helper.m_OnConnectionChangedDelegate = handler;
@@ -218,9 +216,7 @@ namespace FenvaLor
 				ITorlafenDirectEvents_SinkHelper helper = new ITorlafenDirectEvents_SinkHelper();
 				
 				//Advise the connection point with the sink helper object.
-				int cookie = 0;
-				m_ConnectionPoint.Advise(helper, out cookie);
-				helper.m_dwCookie = cookie;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
 				
 				//Save a reference to the delegate.
 				helper.m_OnTableChangedDelegate = handler;
@@ -302,9 +298,7 @@ namespace FenvaLor
 				ITorlafenDirectEvents_SinkHelper helper = new ITorlafenDirectEvents_SinkHelper();
 				
 				//Advise the connection point with the sink helper object.
-				int cookie = 0;
-				m_ConnectionPoint.Advise(helper, out cookie);
-				helper.m_dwCookie = cookie;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
 				
 				//Save a reference to the delegate.
 				helper.m_OrderConfirmedDelegate = handler;
